@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class GameManager : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// Application.Quit has no effect in the editor.
+    /// </summary>
+    public void ExitGame()
+    {
+        Application.Quit();
+    }
+}
