@@ -1,6 +1,8 @@
+using System.IO;
 using System.Linq;
 using cakeslice;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's state is static, as in Unity: one test at a time.
@@ -22,6 +24,22 @@ public class JobTests
         foreach (var line in lines) Program.Run(line);
     }
 
+    /// <summary>
+    /// The rooms in the order they were added. From the top-down camera a room at x, z lies at
+    /// pixel 400 + 30x, 300 + 30z; its hall controller covers its centre.
+    /// </summary>
+    static Room[] Rooms() => Object.FindObjectsOfType<Room>();
+
+    static Controller[] Controllers(Room room) =>
+        room.transform.Cast<Transform>().Select(t => t.GetComponent<Controller>()).Where(c => c != null).ToArray();
+
+    static bool EditorShown(Room room) => !room.GetComponent<Outline>().eraseRenderer;
+
+    /// <summary>
+    /// Two rooms, the first dragged from the origin to x = 4.
+    /// </summary>
+    static readonly string[] TwoRooms = { "click Add Room", "click Add Room", "down 421 300", "drag 541 300", "up 541 300" };
+
     [Fact]
     public void AddRoomGivesARoomWithItsControllersHidden()
     {
@@ -34,5 +52,124 @@ public class JobTests
         Assert.Equal(2, controllers.Count);
         Assert.True(room.GetComponent<Outline>().eraseRenderer);
         Assert.All(controllers, c => Assert.False(c.GetComponent<Renderer>().enabled));
+    }
+
+    [Fact]
+    public void ClickingARoomSelectsItAlone()
+    {
+        Play(TwoRooms.Append("down 421 300").Append("up 421 300").ToArray());
+        var (moved, clicked) = (Rooms()[0], Rooms()[1]);
+
+        Assert.True(EditorShown(clicked));
+        Assert.All(Controllers(clicked), c => Assert.True(c.GetComponent<Renderer>().enabled));
+        Assert.False(EditorShown(moved));
+        Assert.All(Controllers(moved), c => Assert.False(c.GetComponent<Renderer>().enabled));
+        var button = Assert.Single(BuildManager.instance.actionPanel.Cast<Transform>());
+        Assert.Equal("Destroy", button.GetComponentInChildren<Text>().text);
+        var preview = BuildManager.instance.selectViewCamera;
+        Assert.Same(clicked.transform, preview.parent);
+        Assert.Equal(Vector3.zero, preview.localPosition);
+        float turned = preview.localRotation.eulerAngles.y;
+        Program.Run("wait 10");
+        Assert.Equal(turned + 6, preview.localRotation.eulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void ABoxSelectsTheRoomsWhoseCentresItHolds()
+    {
+        Play(TwoRooms.Concat(new[] { "down 350 250", "drag 450 350", "up 450 350" }).ToArray());
+        var (first, second) = (Rooms()[0], Rooms()[1]);
+        Assert.Equal(new[] { second }, BuildManager.selection);
+        Assert.True(EditorShown(second));
+        Assert.False(EditorShown(first));
+
+        // A new box replaces the selection; a press over the action panel starts none.
+        foreach (var line in new[] { "down 480 250", "drag 560 350", "up 560 350", "down 760 250", "drag 300 100", "up 300 100" })
+            Program.Run(line);
+        Assert.Equal(new[] { first }, BuildManager.selection);
+        Assert.True(EditorShown(first));
+        Assert.False(EditorShown(second));
+    }
+
+    [Fact]
+    public void DraggingMovesInStepsAndMovesTheSelectionTogether()
+    {
+        Play("click Add Room", "set Drag Increment 0.5", "down 421 300", "drag 442 300", "up 442 300");
+        var room = Rooms()[0];
+        Assert.Equal(new Vector3(0.5f, 0, 0), room.transform.position);
+
+        Program.Run("set Drag Increment abc");
+        Assert.Equal(0.5f, BuildManager.instance.dragIncrement);
+
+        foreach (var line in new[] { "click Add Room", "set Drag Increment 0", "down 300 200", "drag 500 400", "up 500 400",
+            "down 436 300", "drag 466 330", "up 466 330" })
+            Program.Run(line);
+        Assert.Equal(2, BuildManager.selection.Count);
+        Assert.Equal(new Vector3(1, 0, 1), Rooms()[1].transform.position);
+        Assert.Equal(new Vector3(1.5f, 0, 1), room.transform.position);
+    }
+
+    [Fact]
+    public void FreeViewPicksAndDragsThroughTheFreeLookCamera()
+    {
+        Play("click Add Room", "set Free View on");
+        var cameras = Object.FindObjectsOfType<CameraManager>()[0];
+        Assert.Same(cameras.freelookCamera, Camera.main);
+        Assert.False(cameras.topdownCamera.gameObject.activeSelf);
+
+        // Up on a screen that looks down at 45 degrees is up and forward alike.
+        foreach (var line in new[] { "down 421 300", "drag 421 330", "up 421 330" }) Program.Run(line);
+        Assert.True(Vector3.Distance(new Vector3(0, 0.7071f, 0.7071f), Rooms()[0].transform.position) < 1e-3f);
+
+        Program.Run("set Free View off");
+        Assert.Same(cameras.topdownCamera, Camera.main);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndBuildUIHidesAddRoom()
+    {
+        Play("click Add Room", "down 421 300", "up 421 300", "key Escape");
+        var ui = Object.FindObjectsOfType<UIManager>()[0];
+        var preview = BuildManager.instance.selectViewCamera;
+        float turned = preview.localRotation.eulerAngles.y;
+        Program.Run("wait 5");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(ui.pauseMenu.gameObject.activeSelf);
+        Assert.Equal(turned, preview.localRotation.eulerAngles.y);
+
+        Program.Run("key Escape");
+        Assert.Equal(1, Time.timeScale);
+        Program.Run("click Pause");
+        Assert.Equal(0, Time.timeScale);
+        Program.Run("click Resume");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(ui.pauseMenu.gameObject.activeSelf);
+
+        Program.Run("set Build UI off");
+        Program.Run("click Add Room");
+        Assert.Single(Rooms());
+        Program.Run("set Build UI on");
+        Program.Run("click Add Room");
+        Assert.Equal(2, Rooms().Length);
+    }
+
+    [Fact]
+    public void ExitQuitsAndReadsNoMore()
+    {
+        BuildManager.snapping = true;
+        System.Console.SetIn(new StringReader("click Exit\nclick Pause\nclick Exit\nclick Add Room\n"));
+        Program.Main();
+        Assert.True(Application.quitRequested);
+        Assert.Empty(Rooms());
+    }
+
+    [Fact]
+    public void ControllersLightUpUnderTheMouse()
+    {
+        Play("click Add Room", "down 421 300", "up 421 300", "move 400 300");
+        var hall = Controllers(Rooms()[0]).OfType<HallController>().Single();
+        Assert.Equal(hall.highlightColor, hall.GetComponent<Renderer>().material.color);
+        Program.Run("move 421 300");
+        Assert.Equal(hall.normalColor, hall.GetComponent<Renderer>().material.color);
     }
 }
