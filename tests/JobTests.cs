@@ -21,6 +21,11 @@ public class JobTests
         // Snapping is static, so it would carry over from the test before.
         BuildManager.snapping = true;
         Scene.Load();
+        Run(lines);
+    }
+
+    static void Run(params string[] lines)
+    {
         foreach (var line in lines) Program.Run(line);
     }
 
@@ -70,7 +75,7 @@ public class JobTests
         Assert.Same(clicked.transform, preview.parent);
         Assert.Equal(Vector3.zero, preview.localPosition);
         float turned = preview.localRotation.eulerAngles.y;
-        Program.Run("wait 10");
+        Run("wait 10");
         Assert.Equal(turned + 6, preview.localRotation.eulerAngles.y, 2);
     }
 
@@ -84,8 +89,7 @@ public class JobTests
         Assert.False(EditorShown(first));
 
         // A new box replaces the selection; a press over the action panel starts none.
-        foreach (var line in new[] { "down 480 250", "drag 560 350", "up 560 350", "down 760 250", "drag 300 100", "up 300 100" })
-            Program.Run(line);
+        Run("down 480 250", "drag 560 350", "up 560 350", "down 760 250", "drag 300 100", "up 300 100");
         Assert.Equal(new[] { first }, BuildManager.selection);
         Assert.True(EditorShown(first));
         Assert.False(EditorShown(second));
@@ -98,12 +102,11 @@ public class JobTests
         var room = Rooms()[0];
         Assert.Equal(new Vector3(0.5f, 0, 0), room.transform.position);
 
-        Program.Run("set Drag Increment abc");
+        Run("set Drag Increment abc");
         Assert.Equal(0.5f, BuildManager.instance.dragIncrement);
 
-        foreach (var line in new[] { "click Add Room", "set Drag Increment 0", "down 300 200", "drag 500 400", "up 500 400",
-            "down 436 300", "drag 466 330", "up 466 330" })
-            Program.Run(line);
+        Run("click Add Room", "set Drag Increment 0", "down 300 200", "drag 500 400", "up 500 400",
+            "down 436 300", "drag 466 330", "up 466 330");
         Assert.Equal(2, BuildManager.selection.Count);
         Assert.Equal(new Vector3(1, 0, 1), Rooms()[1].transform.position);
         Assert.Equal(new Vector3(1.5f, 0, 1), room.transform.position);
@@ -118,10 +121,10 @@ public class JobTests
         Assert.False(cameras.topdownCamera.gameObject.activeSelf);
 
         // Up on a screen that looks down at 45 degrees is up and forward alike.
-        foreach (var line in new[] { "down 421 300", "drag 421 330", "up 421 330" }) Program.Run(line);
+        Run("down 421 300", "drag 421 330", "up 421 330");
         Assert.True(Vector3.Distance(new Vector3(0, 0.7071f, 0.7071f), Rooms()[0].transform.position) < 1e-3f);
 
-        Program.Run("set Free View off");
+        Run("set Free View off");
         Assert.Same(cameras.topdownCamera, Camera.main);
     }
 
@@ -132,24 +135,22 @@ public class JobTests
         var ui = Object.FindObjectsOfType<UIManager>()[0];
         var preview = BuildManager.instance.selectViewCamera;
         float turned = preview.localRotation.eulerAngles.y;
-        Program.Run("wait 5");
+        Run("wait 5");
         Assert.Equal(0, Time.timeScale);
         Assert.True(ui.pauseMenu.gameObject.activeSelf);
         Assert.Equal(turned, preview.localRotation.eulerAngles.y);
 
-        Program.Run("key Escape");
+        Run("key Escape");
         Assert.Equal(1, Time.timeScale);
-        Program.Run("click Pause");
+        Run("click Pause");
         Assert.Equal(0, Time.timeScale);
-        Program.Run("click Resume");
+        Run("click Resume");
         Assert.Equal(1, Time.timeScale);
         Assert.False(ui.pauseMenu.gameObject.activeSelf);
 
-        Program.Run("set Build UI off");
-        Program.Run("click Add Room");
+        Run("set Build UI off", "click Add Room");
         Assert.Single(Rooms());
-        Program.Run("set Build UI on");
-        Program.Run("click Add Room");
+        Run("set Build UI on", "click Add Room");
         Assert.Equal(2, Rooms().Length);
     }
 
@@ -169,7 +170,81 @@ public class JobTests
         Play("click Add Room", "down 421 300", "up 421 300", "move 400 300");
         var hall = Controllers(Rooms()[0]).OfType<HallController>().Single();
         Assert.Equal(hall.highlightColor, hall.GetComponent<Renderer>().material.color);
-        Program.Run("move 421 300");
+        Run("move 421 300");
         Assert.Equal(hall.normalColor, hall.GetComponent<Renderer>().material.color);
+    }
+
+    [Fact]
+    public void ARoomSnapsToItsNeighbourInLineAndLetsGo()
+    {
+        // The first room goes to (3, 0, 5); the second is grabbed 0.7 in front of its centre.
+        Play("click Add Room", "click Add Room", "down 421 300", "drag 511 450", "up 511 450", "down 400 321", "drag 481 321");
+        var (other, room) = (Rooms()[0], Rooms()[1]);
+        Assert.Equal(other.transform.position.x, room.transform.position.x);
+        Run("drag 499 321");
+        Assert.Equal(other.transform.position.x, room.transform.position.x);
+        Run("drag 508 321");
+        Assert.Equal(3.6f, room.transform.position.x, 3);
+
+        Run("drag 481 321", "set Snapping off");
+        Assert.False(room.snapped);
+        Run("drag 496 321");
+        Assert.Equal(3.2f, room.transform.position.x, 3);
+    }
+
+    [Fact]
+    public void AHallJoinsTwoHallControllersAndFollowsTheRooms()
+    {
+        // The hall controller is dragged over in steps that keep it under the mouse as it snaps.
+        Play(TwoRooms.Concat(new[] { "down 400 300", "drag 490 300", "drag 500 300", "drag 520 300" }).ToArray());
+        var (to, from) = (Rooms()[0], Rooms()[1]);
+        var controller = Controllers(from).OfType<HallController>().Single();
+        Assert.Equal(controller.snappedColor, controller.GetComponent<Renderer>().material.color);
+
+        Run("up 520 300");
+        var hall = Assert.Single(Object.FindObjectsOfType<Hallway>());
+        Assert.Equal(new[] { hall }, from.halls);
+        Assert.Equal(new[] { hall }, to.halls);
+        Assert.Same(from, hall.from);
+        Assert.Same(to, hall.to);
+        Assert.Equal(4, hall.transform.localScale.z, 3);
+        Assert.Equal(new Vector3(0, 1.3f, 0), controller.transform.position);
+
+        // Let go elsewhere, the new hall is thrown away.
+        Run("down 400 300", "drag 450 250", "up 450 250");
+        Assert.Single(Object.FindObjectsOfType<Hallway>());
+        Assert.Equal(new Vector3(0, 1.3f, 0), controller.transform.position);
+
+        Run("down 541 300", "drag 541 360", "up 541 360");
+        Assert.Equal(new Vector3(4, 0, 2), to.transform.position);
+        Assert.Equal(System.MathF.Sqrt(20), hall.transform.localScale.z, 3);
+    }
+
+    [Fact]
+    public void TheRotateControllerTurnsTheRoomInSteps()
+    {
+        // The rotate controller, 2.15 in front of the room, dragged to a heading of 47 degrees.
+        Play("click Add Room", "down 400 364", "drag 448 344");
+        var room = Rooms()[0];
+        Assert.Equal(40, room.transform.rotation.eulerAngles.y, 2);
+        Run("up 448 344");
+        var rotate = Controllers(room).OfType<RotateController>().Single();
+        Assert.Equal(room.transform.rotation * new Vector3(0, 1.3f, 2.15f), rotate.transform.position);
+
+        Run("set Rotate Increment 0", "set Rotate Increment abc", "down 441 349", "drag 448 344");
+        Assert.InRange(room.transform.rotation.eulerAngles.y, 47, 48);
+    }
+
+    [Fact]
+    public void DestroyRemovesTheRoomItsControllersAndItsHalls()
+    {
+        Play(TwoRooms.Concat(new[] { "down 400 300", "drag 520 300", "up 520 300", "down 421 300", "up 421 300", "click Destroy" }).ToArray());
+        var other = Assert.Single(Rooms());
+        Assert.Same(other, Assert.Single(BuildManager.selectables));
+        Assert.Empty(other.halls);
+        Assert.Empty(Object.FindObjectsOfType<Hallway>());
+        // The other room and its two controllers; the dummy is gone too.
+        Assert.Equal(3, Object.FindObjectsOfType<MeshRenderer>().Length);
+        Assert.True(BuildManager.instance.selectViewCamera);
     }
 }
