@@ -25,7 +25,6 @@ public static class Program
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
-        string name = string.Join(" ", words.Skip(1));
         switch (words[0])
         {
             case "down" or "drag" or "up" or "move" when words.Length == 3
@@ -43,7 +42,7 @@ public static class Program
                 return;
             case "click":
                 // Only a button that is shown can be clicked.
-                var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentInChildren<Text>().text == name);
+                var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentInChildren<Text>().text == string.Join(" ", words[1..]));
                 if (button == null) break;
                 button.onClick.Invoke();
                 Engine.Step();

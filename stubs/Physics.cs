@@ -125,7 +125,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color;
     }
 
     public class Renderer : Component
