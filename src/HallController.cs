@@ -51,6 +51,8 @@ public class HallController : Controller
 
             _hall.GetComponent<Hallway>().from = room;
             _hall.GetComponent<Hallway>().to = _snapTarget.GetComponent<Controller>().room;
+            // Let the target go, so the next press starts a hall that is not snapped yet.
+            Unsnap();
         }
     }
 }

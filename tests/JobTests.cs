@@ -210,7 +210,9 @@ public class JobTests
         Assert.Equal(4, hall.transform.localScale.z, 3);
         Assert.Equal(new Vector3(0, 1.3f, 0), controller.transform.position);
 
-        // Let go elsewhere, the new hall is thrown away.
+        // Let go at its place or elsewhere, a new hall is thrown away.
+        Run("down 400 300", "up 400 300");
+        Assert.Single(Object.FindObjectsOfType<Hallway>());
         Run("down 400 300", "drag 450 250", "up 450 250");
         Assert.Single(Object.FindObjectsOfType<Hallway>());
         Assert.Equal(new Vector3(0, 1.3f, 0), controller.transform.position);
