@@ -47,7 +47,7 @@ namespace UnityEngine
                 more = false;
                 foreach (var b in Behaviours().Where(b => !b.started).ToList())
                 {
-                    if (b.started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+                    if (!b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = more = true;
                     b.Send("Start");
                 }
