@@ -37,7 +37,7 @@ public class Room : Draggable, Inspectable
         DisableEditor();
 
         if (SelectEvent == null) SelectEvent = new UnityEvent<Draggable>();
-        // Listeners are added but never removed, so a destroyed room stays subscribed.
+        // The listener is removed again in OnDestroy.
         SelectEvent.AddListener(OnRoomSelected);
     }
 
@@ -191,6 +191,7 @@ public class Room : Draggable, Inspectable
     // fire event handles
     public void OnDestroy()
     {
+        SelectEvent.RemoveListener(OnRoomSelected);
         // Explode removes the hall from this list, so the loop ends once every hall is gone.
         while (halls.Count > 0)
         {

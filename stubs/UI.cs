@@ -20,6 +20,7 @@ namespace UnityEngine.Events
     {
         UnityAction<T0> calls;
         public void AddListener(UnityAction<T0> call) => calls += call;
+        public void RemoveListener(UnityAction<T0> call) => calls -= call;
         public void Invoke(T0 arg0) => calls?.Invoke(arg0);
     }
 }

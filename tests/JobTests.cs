@@ -248,5 +248,8 @@ public class JobTests
         // The other room and its two controllers; the dummy is gone too.
         Assert.Equal(3, Object.FindObjectsOfType<MeshRenderer>().Length);
         Assert.True(BuildManager.instance.selectViewCamera);
+
+        Run("down 541 300", "up 541 300");
+        Assert.True(EditorShown(other));
     }
 }
