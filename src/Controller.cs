@@ -86,7 +86,7 @@ public class Controller : Draggable
     {
         if (BuildManager.snapping && _snapTarget)
         {
-            _distanceToSnap = Vector3.Distance(_snapTarget.position, GetMouseAsWorldPoint());
+            _distanceToSnap = Vector3.Distance(_snapTarget.position, GetMouseAsWorldPoint() + _mOffset);
             // This releases at half snapRange, tighter than Draggable's full snapRange, and
             // measures the full 3D distance.
             if (_distanceToSnap > snapRange / 2)

@@ -81,7 +81,7 @@ public class Draggable : MonoBehaviour
     {
         if (BuildManager.snapping && _snapTarget)
         {
-            _distanceToSnap = getSnapDistance(GetMouseAsWorldPoint(), _snapType);
+            _distanceToSnap = getSnapDistance(GetMouseAsWorldPoint() + _mOffset, _snapType);
             // Distance is measured only along the snapped axes, so movement along the free axes
             // never breaks the snap.
             if (_distanceToSnap > snapRange)

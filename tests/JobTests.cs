@@ -190,18 +190,24 @@ public class JobTests
         Assert.False(room.snapped);
         Run("drag 496 321");
         Assert.Equal(3.2f, room.transform.position.x, 3);
+
+        // Snapped again and boxed with its neighbour, it is grabbed 0.8 right of its centre: a
+        // pull of 0.3 keeps the snap.
+        Run("set Snapping on", "drag 481 321", "up 481 321", "down 440 260", "drag 540 500", "up 540 500", "down 514 300", "drag 523 300");
+        Assert.Equal(3, room.transform.position.x, 3);
     }
 
     [Fact]
     public void AHallJoinsTwoHallControllersAndFollowsTheRooms()
     {
-        // The hall controller is dragged over in steps that keep it under the mouse as it snaps.
-        Play(TwoRooms.Concat(new[] { "down 400 300", "drag 490 300", "drag 500 300", "drag 520 300" }).ToArray());
+        // The hall controller, grabbed 0.27 right of its centre, is dragged over in steps that
+        // keep it under the mouse as it snaps, until its centre would lie on the target's.
+        Play(TwoRooms.Concat(new[] { "down 408 300", "drag 498 300", "drag 503 300", "drag 509 300", "drag 528 300" }).ToArray());
         var (to, from) = (Rooms()[0], Rooms()[1]);
         var controller = Controllers(from).OfType<HallController>().Single();
         Assert.Equal(controller.snappedColor, controller.GetComponent<Renderer>().material.color);
 
-        Run("up 520 300");
+        Run("up 528 300");
         var hall = Assert.Single(Object.FindObjectsOfType<Hallway>());
         Assert.Equal(new[] { hall }, from.halls);
         Assert.Equal(new[] { hall }, to.halls);
