@@ -154,7 +154,7 @@ public class Room : Draggable, Inspectable
         RotateController.SetParent(transform);
         // The rotate handle sits beyond the front face at depth plus 0.15 along the room's
         // forward.
-        RotateController.localPosition = new Vector3(0, yBound + 0.3f, 0) + transform.forward * (zBound + 0.15f);
+        RotateController.localPosition = new Vector3(0, yBound + 0.3f, 0) + Vector3.forward * (zBound + 0.15f);
     }
 
     private void OnEnable()
