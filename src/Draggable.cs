@@ -99,13 +99,13 @@ public class Draggable : MonoBehaviour
             offset = Vector3.Scale(offset, inverseMask(getSnapMask(_snapType)));
         }
 
-        float iD = BuildManager.instance.dragIncrement;
-        if (iD > 0)
+        float increment = BuildManager.instance.dragIncrement;
+        if (increment > 0)
         {
             // Floor steps toward negative infinity. With an increment of 0.5, an offset of 0.7
             // becomes 0.5 and -0.2 becomes -0.5, and y is never stepped.
-            offset.x = Mathf.Floor(offset.x / iD) * iD;
-            offset.z = Mathf.Floor(offset.z / iD) * iD;
+            offset.x = Mathf.Floor(offset.x / increment) * increment;
+            offset.z = Mathf.Floor(offset.z / increment) * increment;
         }
 
         /*if don't have selection or is not in selection*/

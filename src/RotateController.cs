@@ -20,12 +20,12 @@ public class RotateController : Controller
         if (lookAt != Vector3.zero)
         {
             Quaternion rotation = Quaternion.LookRotation(lookAt);
-            float iR = BuildManager.instance.rotateIncrement;
-            if (iR > 0)
+            float increment = BuildManager.instance.rotateIncrement;
+            if (increment > 0)
             {
                 // The yaw snaps down to multiples of the increment. With a step of 10, 47 degrees
                 // becomes 40.
-                rotation = Quaternion.Euler(0, Mathf.Floor(rotation.eulerAngles.y / iR) * iR, 0);
+                rotation = Quaternion.Euler(0, Mathf.Floor(rotation.eulerAngles.y / increment) * increment, 0);
             }
             
             room.transform.rotation = rotation;
