@@ -150,11 +150,11 @@ public class Room : Draggable, Inspectable
         controller.localPosition = new Vector3(0, yBound + 0.3f, 0);
         mainController = controller.GetComponent<HallController>();
 
-        Transform RotateController = ((GameObject)Instantiate(Resources.Load("Rotate Controller"))).transform;
-        RotateController.SetParent(transform);
+        Transform rotateController = ((GameObject)Instantiate(Resources.Load("Rotate Controller"))).transform;
+        rotateController.SetParent(transform);
         // The rotate handle sits beyond the front face at depth plus 0.15 along the room's
         // forward.
-        RotateController.localPosition = new Vector3(0, yBound + 0.3f, 0) + Vector3.forward * (zBound + 0.15f);
+        rotateController.localPosition = new Vector3(0, yBound + 0.3f, 0) + Vector3.forward * (zBound + 0.15f);
     }
 
     private void OnEnable()
