@@ -140,7 +140,6 @@ public class Room : Draggable, Inspectable
     {
         // Room height and depth come from the mesh bounds, so controllers float 0.3 above the top.
         Mesh m = GetComponent<MeshFilter>().mesh;
-        Vector3 bounds = m.bounds.size;
         float yBound = m.bounds.size.y;
         float zBound = m.bounds.size.z;
 
@@ -202,7 +201,6 @@ public class Room : Draggable, Inspectable
         {
             if (child.GetComponent<Controller>())
             {
-                Destroy(child.gameObject);
                 Destroy(child.gameObject);
             }
         }
