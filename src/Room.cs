@@ -14,7 +14,7 @@ public class Room : Draggable, Inspectable
     HallController mainController;
     public List<Hallway> halls;
     /// <summary>
-    /// Layer 8 is excluded by the raycast masks in DoOnDrag, so neighbour rays never hit rooms.
+    /// The raycast masks in DoOnDrag skip only layer 3, so neighbour rays still hit rooms here.
     /// </summary>
     const int ROOM_LAYER = 8;
 
@@ -80,7 +80,7 @@ public class Room : Draggable, Inspectable
         if (BuildManager.snapping && !snapped && BuildManager.selection.Count < 2)
             {
             RaycastHit[] hits = new RaycastHit[4];
-            // The mask clears bit 3, so layer 8 (this room's layer) is skipped by every ray.
+            // The mask clears bit 3, so only layer 3 is skipped; rooms on layer 8 are still hit.
             Physics.Raycast(transform.position, Vector3.forward, out hits[0], 7f, unchecked((int)0b11111111111111111111111111110111));
             Physics.Raycast(transform.position, Vector3.right, out hits[1], 7f, unchecked((int)0b11111111111111111111111111110111));
             Physics.Raycast(transform.position, Vector3.forward * -1, out hits[2], 7f, unchecked((int)0b11111111111111111111111111110111));
