@@ -45,7 +45,7 @@ namespace UnityEngine
             for (bool more = true; more;)
             {
                 more = false;
-                foreach (var b in Behaviours().Where(b => !b.started).ToList())
+                foreach (var b in Object.FindObjectsOfType<Behaviour>().Where(b => !b.started).ToList())
                 {
                     if (!b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = more = true;
@@ -85,15 +85,12 @@ namespace UnityEngine
             else if (Input.GetMouseButton(0) && pressed) Send(pressed, "OnMouseDrag");
             if (Input.GetMouseButtonUp(0) && pressed) Send(pressed, "OnMouseUp");
 
-            foreach (var b in Behaviours().Where(b => b.started).ToList())
+            foreach (var b in Object.FindObjectsOfType<Behaviour>().Where(b => b.started).ToList())
                 if (b.enabled && b.gameObject.activeInHierarchy) b.Send("Update");
 
             DestroyNow();
             Input.EndFrame();
         }
-
-        static IEnumerable<Behaviour> Behaviours() =>
-            Object.FindObjectsOfType<Behaviour>().Where(b => b.enabled);
 
         static void DestroyNow()
         {
