@@ -55,7 +55,7 @@ public class JobTests
         Assert.Single(controllers.OfType<HallController>());
         Assert.Single(controllers.OfType<RotateController>());
         Assert.Equal(2, controllers.Count);
-        Assert.True(room.GetComponent<Outline>().eraseRenderer);
+        Assert.False(EditorShown(room));
         Assert.All(controllers, c => Assert.False(c.GetComponent<Renderer>().enabled));
     }
 
